@@ -1,0 +1,9 @@
+namespace Seven.Integrations.Selraro.Business
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class Hiddens
+    {
+    }
+}
