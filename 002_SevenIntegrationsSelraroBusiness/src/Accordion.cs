@@ -39,11 +39,10 @@ namespace Seven.Integrations.Selraro.Business
                     + "</tr>\n"
                     + "</table>\n"
                     + "</h3>\n";
-                    // Primero is never set to false here, so every section gets the
-                    // SevenMenuAccordionPrimer class, not just the first.
                     if (Primero)
                     {
                         html += "<div class=\"SevenMenuAccordionPrimer\">\n";
+                        Primero = false;
                     }
                     else
                     {

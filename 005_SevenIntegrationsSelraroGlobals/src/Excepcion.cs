@@ -1,0 +1,23 @@
+using System;
+using System.Diagnostics;
+
+namespace Seven.Integrations.Selraro.Globals
+{
+    /// <summary>
+    /// An error as it is stored in the database's error table.
+    /// </summary>
+    public class Excepcion
+    {
+        public int EventID { get; set; }
+        public int Priority { get; set; }
+        public TraceEventType Severity { get; set; }
+        public string Title { get; set; }
+        public DateTime Timestamp { get; set; }
+        public string MachineName { get; set; }
+        public string AppDomainName { get; set; }
+        public string ProcessID { get; set; }
+        public string ProcessName { get; set; }
+        public string ThreadName { get; set; }
+        public string Message { get; set; }
+    }
+}
