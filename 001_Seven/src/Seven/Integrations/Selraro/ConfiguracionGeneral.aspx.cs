@@ -186,6 +186,7 @@ namespace Seven.Integrations.Selraro
                             {
                                 CorrectoIns = false;
                                 ErrorMsg = ex.Message;
+                                Memoria.Error = ex.Message;
 
                                 String errorMethod = MethodBase.GetCurrentMethod().Name;
                                 String TraceMssgError = String.Format(MssgTrace.Trace_Message_Error, errorMethod, ex);
