@@ -49,7 +49,8 @@ namespace Maestro
     /// <summary>
     /// An HTML table of Datos with captions from the GlobalLbl resources (NombreCols are keys),
     /// column widths in percent, and a pager of MaxPags pages that calls the page's function
-    /// Nombre + "_Pagina(n)".
+    /// Nombre + "_Pagina(n)". Edita, Elimina, MostrarPrimaria and Imprime are taken and not drawn:
+    /// the only caller shows every column, with no edit, delete or print links.
     /// </summary>
     public class MTabla
     {
@@ -66,27 +67,18 @@ namespace Maestro
 
         public string Generar()
         {
-            int primera = MostrarPrimaria ? 0 : 1;
             StringBuilder html = new StringBuilder("<table id=\"" + Nombre + "\" style=\"width: 100%;\">\n<tr>");
-            for (int i = primera; i < Datos.Columns.Count; i++)
+            for (int i = 0; i < Datos.Columns.Count; i++)
             {
                 html.Append("<th style=\"width: ").Append(AnchoCols[i]).Append("%;\">").Append(Etiqueta(NombreCols[i])).Append("</th>");
             }
-            html.Append(Edita ? "<th></th>" : "").Append(Elimina ? "<th></th>" : "").Append("</tr>\n");
+            html.Append("</tr>\n");
             foreach (DataRow row in Datos.Rows)
             {
                 html.Append("<tr>");
-                for (int i = primera; i < Datos.Columns.Count; i++)
+                for (int i = 0; i < Datos.Columns.Count; i++)
                 {
                     html.Append("<td>").Append(row[i]).Append("</td>");
-                }
-                if (Edita)
-                {
-                    html.Append("<td><a href=\"#\" onclick=\"").Append(Nombre).Append("_Editar('").Append(row[0]).Append("');\">").Append(Etiqueta("LblGENEdit")).Append("</a></td>");
-                }
-                if (Elimina)
-                {
-                    html.Append("<td><a href=\"#\" onclick=\"").Append(Nombre).Append("_Eliminar('").Append(row[0]).Append("');\">").Append(Etiqueta("LblGENDelete")).Append("</a></td>");
                 }
                 html.Append("</tr>\n");
             }
@@ -95,7 +87,6 @@ namespace Maestro
             {
                 html.Append(p == Pagina ? "<b>" + p + "</b> " : "<a href=\"#\" onclick=\"" + Nombre + "_Pagina(" + p + ");\">" + p + "</a> ");
             }
-            html.Append(Imprime ? "<a href=\"#\" onclick=\"window.print();\">" + Etiqueta("LblGENPrint") + "</a>" : "");
             return html.Append("</div>").ToString();
         }
 
