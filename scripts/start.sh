@@ -22,11 +22,12 @@ fi
 
 # A server still running from an earlier start holds the old bin/: stop it.
 [ -f $RUN/nginx.pid ] && nginx -c $RUN/nginx.conf -s stop 2>/dev/null || true
-pkill -f fastcgi-mono-server4 || true
+[ -f $RUN/fastcgi.pid ] && kill $(cat $RUN/fastcgi.pid) 2>/dev/null || true
 sleep 1
 rm -rf /tmp/*-temp-aspnet-0
 
 MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:$WEB /socket=tcp:127.0.0.1:9000 > $RUN/fastcgi.log 2>&1 &
+echo $! > $RUN/fastcgi.pid
 sed "s|@WEB@|$WEB|; s|@PORT@|$PORT|; s|@RUN@|$RUN|g" host/nginx.conf > $RUN/nginx.conf
 nginx -c $RUN/nginx.conf
 
