@@ -48,7 +48,7 @@ namespace Seven.Integrations.Selraro.Objects
     {
         /// <summary>
         /// Static and shared by every caller in the process, holding one entry per user id; entries
-        /// are never removed, and List&lt;T&gt; gives no locking against concurrent access.
+        /// are never removed, and whoever reads or changes the list locks it.
         /// </summary>
         public static List<Cache> Caches = new List<Cache>();
         /// <summary>
@@ -57,17 +57,20 @@ namespace Seven.Integrations.Selraro.Objects
         /// </summary>
         public static Cache GetCache(int IdUsuario)
         {
-            foreach (Cache c in Caches)
+            lock (Caches)
             {
-                if (c.IdUsuario == IdUsuario)
+                foreach (Cache c in Caches)
                 {
-                    return c;
+                    if (c.IdUsuario == IdUsuario)
+                    {
+                        return c;
+                    }
                 }
+                Cache _cache = new Cache();
+                _cache.IdUsuario = IdUsuario;
+                Caches.Add(_cache);
+                return _cache;
             }
-            Cache _cache = new Cache();
-            _cache.IdUsuario = IdUsuario;
-            Caches.Add(_cache);
-            return _cache;
         }
 
     }

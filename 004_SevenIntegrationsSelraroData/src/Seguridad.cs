@@ -94,7 +94,7 @@ namespace Seven.Integrations.Selraro.Data
         /// </summary>
         public static void BorrarConfiguracion()
         {
-            MainCache.Caches.Clear();
+            lock (MainCache.Caches) MainCache.Caches.Clear();
         }
 
         public static int CambiarPassUsuario(string Usuario, string Password, Identidad iden)

@@ -43,6 +43,10 @@ namespace Seven.Integrations.Selraro.Tests
 
             Assert.False(Seguridad.VerificarSesion("", "", 1, "", ""));
             Assert.False(Seguridad.VerificarSesion(Enigma.Encriptar("1") + "x", Enigma.Encriptar("selraro"), 1, Enigma.Encriptar("1"), Enigma.Encriptar("")));
+
+            // Concurrent requests of users not yet cached keep one entry per user.
+            System.Threading.Tasks.Parallel.For(0, 4000, i => MainCache.GetCache(-1 - i % 2000));
+            lock (MainCache.Caches) Assert.Equal(2000, MainCache.Caches.FindAll(c => c.IdUsuario < 0).Count);
         }
 
         [Fact]
