@@ -142,6 +142,9 @@ namespace Seven.Integrations.Selraro.Tests
 
             r = Prueba.Get("BitacoraReservas.aspx?gl=1", cookies);
             Assert.Contains("SevenSelraroLan=es-NI", Prueba.Cookies(r));
+
+            r = Prueba.Get("Informe.aspx?gl=2&r=1", cookies);
+            Assert.EndsWith("/Informe.aspx?r=1", r.Headers.Location.OriginalString);
         }
     }
 }

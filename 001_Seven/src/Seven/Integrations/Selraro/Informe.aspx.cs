@@ -259,9 +259,9 @@ namespace Seven.Integrations.Selraro
                 basePath = basePath.Substring(0, basePath.IndexOf("?"));
 
             string strQueryString = basePath + "?" + Request.QueryString;
-            // Only values 1 to 3 are stripped, and only when gl is not the first query parameter.
+            // Only values 1 to 3 are stripped, wherever gl stands in the query.
             for (int i = 1; i < 4; i++)
-                strQueryString = strQueryString.Replace("&gl=" + i, "");
+                strQueryString = strQueryString.Replace("&gl=" + i, "").Replace("?gl=" + i + "&", "?").Replace("?gl=" + i, "?");
             Response.Redirect(strQueryString, false);
         }
 
