@@ -252,7 +252,7 @@ namespace Seven.Integrations.Selraro.Business
             catch (Exception ex)
             {
                 strMssg = string.Format(MssgTrace.Trace_Message, DateTime.Now, strModuleName, strClassName, strMethodName, ex);
-                LogGenie.ErrorLogSave(ex.Message, 16, strMssg, TraceEventType.Error);
+                LogGenie.ErrorLogSave(ex.Message, (int)EventosID.ERROR, strMssg, TraceEventType.Error);
                 LogGenie.LogIntoFile(strMssg, PATCH_TRACE, TRACE_STATUS);
                 throw;
             }

@@ -111,7 +111,7 @@ namespace Seven.Integrations.Selraro.Business
                 Memoria.Error = ex.Message;
                 string strMethodName = MethodBase.GetCurrentMethod().Name;
                 string strMssg = string.Format(MssgTrace.Trace_Message_Error, strMethodName, ex);
-                LogGenie.ErrorLogSave(ex.Message, 16, strMssg, TraceEventType.Error);
+                LogGenie.ErrorLogSave(ex.Message, (int)EventosID.ERROR, strMssg, TraceEventType.Error);
 
                 // The database log attempt is wrapped so that a logging failure cannot replace the
                 // -1 result.
@@ -120,7 +120,7 @@ namespace Seven.Integrations.Selraro.Business
                     Excepcion xExcepcion = new Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = (int)EventosID.ERROR,
                         Severity = TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,

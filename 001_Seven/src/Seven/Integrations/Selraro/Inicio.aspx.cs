@@ -96,13 +96,13 @@ namespace Seven.Integrations.Selraro
                 Memoria.Error = ex.Message;
                 String errorMethod = MethodBase.GetCurrentMethod().Name;
                 String TraceMssgError = String.Format(MssgTrace.Trace_Message_Error, errorMethod, ex);
-                LogGenie.ErrorLogSave(ex.Message, 16, TraceMssgError, TraceEventType.Error);
+                LogGenie.ErrorLogSave(ex.Message, (int)EventosID.ERROR, TraceMssgError, TraceEventType.Error);
 
                 try
                 {
                     Excepcion Exc = new Excepcion();
                     Exc.EventID = 0;
-                    Exc.Priority = 16;
+                    Exc.Priority = (int)EventosID.ERROR;
                     Exc.Severity = TraceEventType.Error;
                     Exc.Title = ex.Message;
                     Exc.Timestamp = DateTime.Now;

@@ -57,7 +57,7 @@ namespace Seven.Integrations.Selraro
                 resultado.resultado = ex.Message;
                 String errorMethod = MethodBase.GetCurrentMethod().Name;
                 String TraceMssgError = String.Format(MssgTrace.Trace_Message_Error, errorMethod, ex);
-                LogGenie.ErrorLogSave(ex.Message, 16, TraceMssgError, TraceEventType.Error);
+                LogGenie.ErrorLogSave(ex.Message, (int)EventosID.ERROR, TraceMssgError, TraceEventType.Error);
 
                 try
                 {
@@ -65,7 +65,7 @@ namespace Seven.Integrations.Selraro
 
                     Excepcion Exc = new Excepcion();
                     Exc.EventID = 0;
-                    Exc.Priority = 16;
+                    Exc.Priority = (int)EventosID.ERROR;
                     Exc.Severity = TraceEventType.Error;
                     Exc.Title = ex.Message;
                     Exc.Timestamp = DateTime.Now;
