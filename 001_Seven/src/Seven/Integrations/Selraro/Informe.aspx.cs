@@ -22,7 +22,7 @@ namespace Seven.Integrations.Selraro
                 string cookieU = "";
                 string cookieN = "";
                 string cookieD = "";
-                string cookieDT = "";
+                string cookieIP = "";
 
                 MensajeError = "";
 
@@ -32,7 +32,7 @@ namespace Seven.Integrations.Selraro
                     cookieN = Request.Cookies[Parametros.COOKIE_NOM].Value;
                 if (Request.Cookies[Parametros.COOKIE_DAT] != null)
                     cookieD = Request.Cookies[Parametros.COOKIE_DAT].Value;
-                cookieDT = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
+                cookieIP = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
 
                 if (Seguridad.CargarConfiguracionManagement() == 1)
                 {
@@ -114,7 +114,7 @@ namespace Seven.Integrations.Selraro
                                 {
                                     // Access to the log report is tied to permission 1005001;
                                     // without it the report is left empty and no redirect happens.
-                                    if (Seguridad.VerificarSesion(cookieU, cookieN, 1005001, cookieD, cookieDT))
+                                    if (Seguridad.VerificarSesion(cookieU, cookieN, 1005001, cookieD, cookieIP))
                                     {
                                         Titulo = ResourceStrings.TIT("BitacoraReservas");
                                         Pagina = "BitacoraReservas.aspx";

@@ -23,7 +23,7 @@ namespace Seven.Integrations.Selraro
                 String cookieUser = "";
                 String cookieName = "";
                 String cookieData = "";
-                String cRoK = "";
+                String cookieIP = "";
 
                 if (Request.Cookies[Parametros.COOKIE_USR] != null)
                 {
@@ -38,11 +38,11 @@ namespace Seven.Integrations.Selraro
                     cookieData = Request.Cookies[Parametros.COOKIE_DAT].Value;
                 }
 
-                cRoK = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
+                cookieIP = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
 
                 if (Seguridad.CargarConfiguracionManagement() == 1)
                 {
-                    if (Seguridad.VerificarSesion(cookieUser, cookieName, 1, cookieData, cRoK) == true)
+                    if (Seguridad.VerificarSesion(cookieUser, cookieName, 1, cookieData, cookieIP) == true)
                     {
                         Identidad Usuario = new Identidad(Int32.Parse(Enigma.Desencriptar(cookieUser)), Enigma.Desencriptar(cookieName), Int32.Parse(Enigma.Desencriptar(cookieData)), Request.ServerVariables["REMOTE_ADDR"]);
                         Response.Cookies[Parametros.COOKIE_USR].Value = cookieUser;

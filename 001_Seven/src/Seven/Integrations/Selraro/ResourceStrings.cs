@@ -134,7 +134,7 @@ namespace Seven.Integrations.Selraro
                 string cookieU = "";
                 string cookieN = "";
                 string cookieD = "";
-                string cookieDT = "";
+                string cookieIP = "";
 
                 if (Request.Cookies[Parametros.COOKIE_USR] != null)
                     cookieU = Request.Cookies[Parametros.COOKIE_USR].Value;
@@ -142,13 +142,13 @@ namespace Seven.Integrations.Selraro
                     cookieN = Request.Cookies[Parametros.COOKIE_NOM].Value;
                 if (Request.Cookies[Parametros.COOKIE_DAT] != null)
                     cookieD = Request.Cookies[Parametros.COOKIE_DAT].Value;
-                cookieDT = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
+                cookieIP = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
 
                 if (Seguridad.CargarConfiguracionManagement() == 1)
                 {
                     // This screen requires permission 1002002; without it the user is sent to the
                     // start page with message 3.
-                    if (Seguridad.VerificarSesion(cookieU, cookieN, 1002002, cookieD, cookieDT))
+                    if (Seguridad.VerificarSesion(cookieU, cookieN, 1002002, cookieD, cookieIP))
                     {
                         Identidad InfoUsuario = new Identidad(int.Parse(Enigma.Desencriptar(cookieU)), Enigma.Desencriptar(cookieN), int.Parse(Enigma.Desencriptar(cookieD)), Request.ServerVariables["REMOTE_ADDR"]);
 
@@ -350,7 +350,7 @@ namespace Seven.Integrations.Selraro
                 string cookieU = "";
                 string cookieN = "";
                 string cookieD = "";
-                string cookieDT = "";
+                string cookieIP = "";
 
                 if (Request.Cookies[Parametros.COOKIE_USR] != null)
                     cookieU = Request.Cookies[Parametros.COOKIE_USR].Value;
@@ -358,12 +358,12 @@ namespace Seven.Integrations.Selraro
                     cookieN = Request.Cookies[Parametros.COOKIE_NOM].Value;
                 if (Request.Cookies[Parametros.COOKIE_DAT] != null)
                     cookieD = Request.Cookies[Parametros.COOKIE_DAT].Value;
-                cookieDT = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
+                cookieIP = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
 
                 if (Seguridad.CargarConfiguracionManagement() == 1)
                 {
                     // Uses the same permission as the list template, 1002002.
-                    if (Seguridad.VerificarSesion(cookieU, cookieN, 1002002, cookieD, cookieDT))
+                    if (Seguridad.VerificarSesion(cookieU, cookieN, 1002002, cookieD, cookieIP))
                     {
                         Identidad InfoUsuario = new Identidad(int.Parse(Enigma.Desencriptar(cookieU)), Enigma.Desencriptar(cookieN), int.Parse(Enigma.Desencriptar(cookieD)), Request.ServerVariables["REMOTE_ADDR"]);
 
