@@ -281,7 +281,7 @@ namespace Seven.Integrations.Selraro.Business
             {
                 row = com.NewRow();
                 row["id_ralo"] = r["id_ralo"];
-                row["cod_ralo"] = r["cod_ralo"] + " - " + r["desc_ralo"]; ;
+                row["cod_ralo"] = r["cod_ralo"] + " - " + r["desc_ralo"];
                 com.Rows.Add(row);
             }
             return HTMLSelect.Generar(com, 0, false, "cbRegAloj", sellink, Elegir, Ancho);

@@ -19,14 +19,14 @@ namespace Seven.Integrations.Selraro.Objects
         bool _error;
         string _IP;
 
-        public BitacoraReserva()
-        {
-        }
-
         /// <summary>
         /// The parameterless constructor leaves every field at its default: zero ids and level,
         /// DateTime.MinValue for the date, false for the error flag and null strings.
         /// </summary>
+        public BitacoraReserva()
+        {
+        }
+
         public BitacoraReserva(int id_logr, int id_json, int id_rese,int id_rese_fdk, int nro_reserva, int nivel,DateTime fecha,string descripcion,bool error, string IP)
         {
             this.id_logr = id_logr;
