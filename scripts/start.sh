@@ -5,7 +5,7 @@
 set -euo pipefail
 cd "$(dirname "$0")/.."
 ROOT=$PWD
-WEB=$ROOT/001_Seven/src/Seven/Integrations/Selraro
+WEB=$ROOT/Seven.Integrations.Selraro/src/Seven/Integrations/Selraro
 PORT=${SELRARO_PORT:-8080}
 RUN=/tmp/selraro
 mkdir -p $RUN
@@ -17,7 +17,7 @@ if [ -z "$(runuser -u postgres -- psql -tAc "SELECT 1 FROM pg_database WHERE dat
     runuser -u postgres -- psql -q -c "CREATE ROLE seven LOGIN PASSWORD 'seven'" 2>/dev/null || true
     runuser -u postgres -- createdb -O seven seven
     PGPASSWORD=seven psql -q -h localhost -U seven -d seven -v ON_ERROR_STOP=1 \
-        -f 004_SevenIntegrationsSelraroData/sql/esquema.sql -f stubs/datos_muestra.sql
+        -f Seven.Integrations.Selraro.Data/sql/esquema.sql -f stubs/datos_muestra.sql
 fi
 
 # A server still running from an earlier start holds the old bin/: stop it.
